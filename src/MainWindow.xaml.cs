@@ -187,6 +187,23 @@ namespace SynchronizedXamDataGrids
             // dropping it would re-enter this handler with every copied offset.
             if (viewer.HorizontalOffset != offset) viewer.ScrollToHorizontalOffset(offset);
         }
+
+        /// <summary>
+        /// A label that changes size gives its width to the field of the same name in the other
+        /// grid, so that the columns stay lined up; that grid's label then calls back with the
+        /// same width, which changes nothing.
+        /// </summary>
+        private void LabelSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            LabelPresenter label = (LabelPresenter)sender;
+            xamDataGrid2.FieldLayouts[0].Fields[label.Field.Name].Width = e.NewSize.Width;
+        }
+
+        private void LabelSizeChanged2(object sender, SizeChangedEventArgs e)
+        {
+            LabelPresenter label = (LabelPresenter)sender;
+            xamDataGrid1.FieldLayouts[0].Fields[label.Field.Name].Width = e.NewSize.Width;
+        }
         #endregion Event Handlers
         #endregion Private Methods
     }

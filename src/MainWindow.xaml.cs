@@ -1,3 +1,6 @@
+using System;
+using System.Data;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Windows.DataPresenter;
@@ -23,11 +26,16 @@ namespace SynchronizedXamDataGrids
         #region Constructor
 
         /// <summary>
-        /// Default constructor which performs the InitializeComponent.
+        /// Default constructor which performs the InitializeComponent, then hands both grids the
+        /// records of Employees.xml, which is copied beside the program.
         /// </summary>
         public MainWindow()
         {
             InitializeComponent();
+            DataSet data = new DataSet();
+            data.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Employees.xml"), XmlReadMode.InferTypedSchema);
+            xamDataGrid1.DataSource = data.Tables[0].DefaultView;
+            xamDataGrid2.DataSource = data.Tables[0].DefaultView;
         }
 
         #endregion Constructor

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Windows.DataPresenter;
@@ -46,7 +47,7 @@ namespace SynchronizedXamDataGrids
 
         /// <summary>
         /// A new RecordFilter is built for the other grid rather than handing over the one in the
-        /// event, and each call adds one more filter to the first field layout.
+        /// event; it takes the place of that grid's filter for the same field.
         /// </summary>
         private void xamDataGrid1_RecordFilterChanged(object sender, RecordFilterChangedEventArgs e)
         {
@@ -56,6 +57,7 @@ namespace SynchronizedXamDataGrids
             {
                 rf.Conditions.Add(c);
             }
+            xamDataGrid2.FieldLayouts[0].RecordFilters.Remove(xamDataGrid2.FieldLayouts[0].RecordFilters.FirstOrDefault(f => f.FieldName == rf.FieldName));
             xamDataGrid2.FieldLayouts[0].RecordFilters.Add(rf);
         }
 
@@ -67,6 +69,7 @@ namespace SynchronizedXamDataGrids
             {
                 rf.Conditions.Add(c);
             }
+            xamDataGrid1.FieldLayouts[0].RecordFilters.Remove(xamDataGrid1.FieldLayouts[0].RecordFilters.FirstOrDefault(f => f.FieldName == rf.FieldName));
             xamDataGrid1.FieldLayouts[0].RecordFilters.Add(rf);
         }
 
@@ -79,12 +82,14 @@ namespace SynchronizedXamDataGrids
             foreach(Field field in xamDataGrid2.FieldLayouts[0].Fields)
             {
                 field.ActualPosition = xamDataGrid1.FieldLayouts[0].Fields[field.Name].ActualPosition;
+                field.Visibility = xamDataGrid1.FieldLayouts[0].Fields[field.Name].Visibility;
+                field.FixedLocation = xamDataGrid1.FieldLayouts[0].Fields[field.Name].FixedLocation;
             }
         }
 
         /// <summary>
-        /// This direction also copies Visibility and FixedLocation, so hiding or pinning a column
-        /// in the second grid shows up in the first.
+        /// Both directions copy Visibility and FixedLocation as well, so hiding or pinning a column
+        /// in either grid shows up in the other.
         /// </summary>
         private void xamDataGrid2_FieldPositionChanged(object sender, FieldPositionChangedEventArgs e)
         {

@@ -18,8 +18,8 @@ namespace SynchronizedXamDataGrids
     public partial class MainWindow : Window
     {
         /// <summary>
-        /// Set in the Loaded handlers; they stay null until each grid has loaded, which the scroll
-        /// handler relies on to tell the two viewers apart.
+        /// Set in the Loaded handlers; each stays null until its grid has loaded and a viewer is found,
+        /// and SetViewerOffset mirrors no scroll to a null one.
         /// </summary>
         private ScrollViewer scrollViewer1;
         private ScrollViewer scrollViewer2;
@@ -198,7 +198,7 @@ namespace SynchronizedXamDataGrids
         {
             // The equality check keeps the two viewers from scrolling each other back and forth;
             // dropping it would re-enter this handler with every copied offset.
-            if (viewer.HorizontalOffset != offset) viewer.ScrollToHorizontalOffset(offset);
+            if (viewer != null && viewer.HorizontalOffset != offset) viewer.ScrollToHorizontalOffset(offset);
         }
 
         /// <summary>
